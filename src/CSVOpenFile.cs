@@ -19,7 +19,7 @@ namespace RandomChoice
             // The file is copied into memory so the parsers get a seekable stream. Only the .csv
             // and .xlsx extensions, matched without regard to case, give a table; any other type
             // returns null.
-            using (var fs = File.Open(fileAddress, FileMode.Open)) {
+            using (var fs = File.Open(fileAddress, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) {
                 var st = new MemoryStream();
                 fs.CopyTo(st);
                 st.Position = 0;
@@ -44,12 +44,12 @@ namespace RandomChoice
                     // two values.
                     var value = l.Split(new char[] { ',' }, StringSplitOptions.None);
 
-                    // The first line read becomes the headings. A later line with more fields than
-                    // there are headings makes Rows.Add throw.
+                    // The first line read becomes the headings, a repeated one named "Col n". A later
+                    // line with more fields than there are headings makes Rows.Add throw.
                     if (dt.Columns.Count == 0) {
                         if (value.Count() > 0) {
                             foreach (var va in value) {
-                                dt.Columns.Add(va);
+                                dt.Columns.Add(dt.Columns.Contains(va) ? ("Col " + (dt.Columns.Count + 1).ToString()) : va);
 
                             }
                         }
@@ -65,32 +65,35 @@ namespace RandomChoice
         {
             var dt = new DataTable();
 
-            var p = new OfficeOpenXml.ExcelPackage(s);
-            var ws = p.Workbook.Worksheets[1];
+            using (var p = new OfficeOpenXml.ExcelPackage(s)) {
+                var ws = p.Workbook.Worksheets[1];
 
-            var cell = ws.Cells[1, 1, ws.Dimension.End.Row, ws.Dimension.End.Column];
+                if (ws.Dimension == null)
+                    return dt;
+                var cell = ws.Cells[1, 1, ws.Dimension.End.Row, ws.Dimension.End.Column];
 
-            var rows = cell.Rows;
-            var cols = cell.Columns;
+                var rows = cell.Rows;
+                var cols = cell.Columns;
 
-            for(int row = 1; row <= rows; row++) {
+                for(int row = 1; row <= rows; row++) {
 
-                var lvalue = new List<Object>();
-                // Only the first worksheet row is taken as headings. An empty heading cell is
-                // named "Col n", for example "Col 3".
-                bool skipLine = (dt.Columns.Count == 0);
-                for(int col = 1; col <= cols; col++) {
-                    var value = cell[row, col].Value;
-                    if(skipLine) {
-                        dt.Columns.Add((value == null || value == DBNull.Value) ? ("Col " + col.ToString()) : value.ToString());
+                    var lvalue = new List<Object>();
+                    // Only the first worksheet row is taken as headings. An empty or repeated
+                    // heading cell is named "Col n", for example "Col 3".
+                    bool skipLine = (dt.Columns.Count == 0);
+                    for(int col = 1; col <= cols; col++) {
+                        var value = cell[row, col].Value;
+                        if(skipLine) {
+                            dt.Columns.Add((value == null || value == DBNull.Value || dt.Columns.Contains(value.ToString())) ? ("Col " + col.ToString()) : value.ToString());
+                        }
+                        else {
+                            lvalue.Add(value);
+                        }
                     }
-                    else {
-                        lvalue.Add(value);
-                    }
+
+                    if (!skipLine)
+                        dt.Rows.Add(lvalue.ToArray());
                 }
-
-                if (!skipLine)
-                    dt.Rows.Add(lvalue.ToArray());
             }
 
 

@@ -38,7 +38,9 @@ namespace RandomChoice
         [Fact]
         public void OpensCsvIntoTheGrid()
         {
-            OpenList("Name,Class\nAnn,1\nBob,2");
+            var fileName = ListFile(".csv", "Name,Class\nAnn,1\nBob,2");
+            using (new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.Read)) // open in a spreadsheet program
+                new Form1().OpenList(fileName);
             Assert.Same(Program.BaseTable, Program.MasterGridview.DataSource);
             Assert.Equal(new[] { "Name", "Class" }, Program.BaseTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Equal(new object[] { "Bob", "2" }, Program.BaseTable.Rows[1].ItemArray);
